@@ -110,17 +110,9 @@ namespace Kingdee.DeskTool.Detector.Common.Tests
         [Fact]
         public void AuthLevelOfServerAppsNamedEboOrKdIsCheckedAndRepaired()
         {
-            Catalog();
             Detect.Remote();
-
-            Hashtable check = ComplusHelper.GetAuthLevel();
-            Assert.Equal(2, check.Count);
-            Assert.False((bool)check["KDServer"]);
-            Assert.True((bool)check["EBOService"]);
-
-            Hashtable repaired = ComplusHelper.RepairAuthLevel();
-            Assert.Equal(new[] { "KDServer" }, repaired.Keys.Cast<string>());
-            Assert.True(ComplusHelper.GetAuthLevel().Values.Cast<bool>().All(ok => ok));
+            CheckAndRepair(ComplusHelper.GetAuthLevel, ComplusHelper.RepairAuthLevel);
+            Assert.Equal(2, Application("KDServer").get_Value("ImpersonationLevel"));
             Assert.Equal(1, Application("KDLibrary").get_Value("Authentication"));
             Assert.Equal(1, Application("OtherServer").get_Value("Authentication"));
         }
@@ -128,33 +120,32 @@ namespace Kingdee.DeskTool.Detector.Common.Tests
         [Fact]
         public void AccessChecksLevelIsCheckedAndRepaired()
         {
-            Catalog();
             Detect.Local();
-
-            Hashtable check = ComplusHelper.GetAccessChecksLevel();
-            Assert.Equal(2, check.Count);
-            Assert.False((bool)check["KDServer"]);
-            Assert.True((bool)check["EBOService"]);
-
-            Assert.Equal(new[] { "KDServer" }, ComplusHelper.RepairAccessChecksLevel().Keys.Cast<string>());
-            Assert.True(ComplusHelper.GetAccessChecksLevel().Values.Cast<bool>().All(ok => ok));
+            CheckAndRepair(ComplusHelper.GetAccessChecksLevel, ComplusHelper.RepairAccessChecksLevel);
             Assert.Equal(1, Application("OtherServer").get_Value("AccessChecksLevel"));
         }
 
         [Fact]
         public void AppAccessCheckIsCheckedAndRepaired()
         {
-            Catalog();
             Detect.Local();
-
-            Hashtable check = ComplusHelper.GetAppAccessCheck();
-            Assert.Equal(2, check.Count);
-            Assert.False((bool)check["KDServer"]);
-            Assert.True((bool)check["EBOService"]);
-
-            Assert.Equal(new[] { "KDServer" }, ComplusHelper.RepairAppAccessCheck().Keys.Cast<string>());
-            Assert.True(ComplusHelper.GetAppAccessCheck().Values.Cast<bool>().All(ok => ok));
+            CheckAndRepair(ComplusHelper.GetAppAccessCheck, ComplusHelper.RepairAppAccessCheck);
             Assert.Equal(true, Application("KDLibrary").get_Value("ApplicationAccessChecksEnabled"));
+        }
+
+        /// <summary>
+        /// Only KDServer and EBOService are checked; KDServer is repaired, and a new check shows both right.
+        /// </summary>
+        private static void CheckAndRepair(Func<Hashtable> check, Func<Hashtable> repair)
+        {
+            Catalog();
+            Hashtable before = check();
+            Assert.Equal(2, before.Count);
+            Assert.False((bool)before["KDServer"]);
+            Assert.True((bool)before["EBOService"]);
+
+            Assert.Equal(new[] { "KDServer" }, repair().Keys.Cast<string>());
+            Assert.True(check().Values.Cast<bool>().All(ok => ok));
         }
 
         /// <summary>
