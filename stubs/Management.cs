@@ -262,7 +262,7 @@ namespace System.Management
             ManagementBaseObject outParams = InvokeMethod(methodName, inParams, null);
             for (int i = 0; i < args.Length && i < names.Length; i++)
             {
-                if (outParams.Properties.Any(property => property.Name == names[i]))
+                if (outParams[names[i]] != null)
                 {
                     args[i] = outParams[names[i]];
                 }
