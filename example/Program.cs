@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using Kingdee.DeskTool.Detector.Common;
 
 namespace Kingdee.DeskTool.Detector.Example
@@ -17,16 +16,12 @@ namespace Kingdee.DeskTool.Detector.Example
                 ConfigInfo.UserName = args[1];
                 ConfigInfo.Password = args[2];
             }
-
-            Hashtable os = ComplusHelper.GetOSVersion();
-            Console.WriteLine(String.Format("Host name:   {0}", ComputerInfo.GetHostName()));
-            Console.WriteLine(String.Format("Detecting:   {0}", ConfigInfo.IsLocalHost ? "this computer" : ConfigInfo.MachineName));
-            Console.WriteLine(String.Format("OS version:  {0} {1}", os["Version"], os["SP"]));
-            Console.WriteLine(String.Format("OS name:     {0}", ComplusHelper.GetOSName()));
-            Console.WriteLine(String.Format("DCOM:        {0}", ComplusHelper.IsEnabledDCOM() ? "on" : "off"));
+            Console.WriteLine(String.Format("Host name: {0}", ComputerInfo.GetHostName()));
+            Console.WriteLine(String.Format("OS: {0} {1}", ComplusHelper.GetOSVersion()["Version"], ComplusHelper.GetOSName()));
+            Console.WriteLine(String.Format("DCOM: {0}", ComplusHelper.IsEnabledDCOM()));
             foreach (NetworkDtc property in Enum.GetValues(typeof(NetworkDtc)))
             {
-                Console.WriteLine(String.Format("{0,-30}{1}", ComplusHelper.GetDtcKeyName(property) + ":", ComplusHelper.AllowDtcAccess(property) ? "on" : "off"));
+                Console.WriteLine(String.Format("{0}: {1}", ComplusHelper.GetDtcKeyName(property), ComplusHelper.AllowDtcAccess(property)));
             }
             Console.WriteLine(String.Format("WebConfig WebSite: {0}", RegistryHelper.GetKDWebConfigValue("WebSite")));
         }

@@ -1,10 +1,8 @@
-// Stand-in for the COM+ catalog (the COMAdmin type library of Windows): a plain in-memory
-// list of the detected computer's COM+ applications that the caller fills. Only the members
-// that the library calls.
+// Stand-in for the COM+ catalog (COMAdmin, a COM type library of Windows): the applications that the
+// caller adds. Only the members the library calls.
 namespace COMAdmin
 {
     using System;
-    using System.Collections;
     using System.Collections.Generic;
     using System.Linq;
 
@@ -23,9 +21,6 @@ namespace COMAdmin
         COMAdminAccessChecksApplicationLevel = 0
     }
 
-    /// <summary>
-    /// An object of the catalog, such as an application, with its property values.
-    /// </summary>
     public interface ICatalogObject
     {
         object Name { get; }
@@ -38,62 +33,30 @@ namespace COMAdmin
     /// <summary>
     /// A COM+ application: its name and property values (Activation, Authentication, ...).
     /// </summary>
-    public class CatalogApplication : ICatalogObject
+    public class CatalogApplication : Dictionary<string, object>, ICatalogObject
     {
-        private readonly Dictionary<string, object> m_Values;
-
-        private readonly CatalogApplication m_Source;
-
-        public CatalogApplication(string name, IDictionary<string, object> values)
-            : this(name, values, null)
-        {
-        }
-
-        private CatalogApplication(string name, IDictionary<string, object> values, CatalogApplication source)
+        public CatalogApplication(object name)
         {
             Name = name;
-            m_Values = new Dictionary<string, object>(values, StringComparer.OrdinalIgnoreCase);
-            m_Source = source;
         }
 
         public object Name { get; private set; }
 
         public object get_Value(string propertyName)
         {
-            object value;
-            m_Values.TryGetValue(propertyName, out value);
-            return value;
+            return this[propertyName];
         }
 
         public void set_Value(string propertyName, object value)
         {
             // COM passes an enum as its number
-            m_Values[propertyName] = value is Enum ? Convert.ToInt32(value) : value;
-        }
-
-        internal CatalogApplication Copy()
-        {
-            return new CatalogApplication((string)Name, m_Values, this);
-        }
-
-        internal void Save()
-        {
-            foreach (KeyValuePair<string, object> value in m_Values)
-            {
-                m_Source.m_Values[value.Key] = value.Value;
-            }
+            this[propertyName] = value is Enum ? Convert.ToInt32(value) : value;
         }
     }
 
-    /// <summary>
-    /// The COM+ catalog of the detected computer.
-    /// </summary>
     public class COMAdminCatalogClass
     {
-        /// <summary>
-        /// The computer's COM+ applications.
-        /// </summary>
-        public static readonly List<CatalogApplication> Applications = new List<CatalogApplication>();
+        public static List<CatalogApplication> Applications = new List<CatalogApplication>();
 
         public void Connect(string machineName)
         {
@@ -101,38 +64,30 @@ namespace COMAdmin
 
         public object GetCollection(string collectionName)
         {
-            if (collectionName != "Applications")
-            {
-                throw new NotSupportedException(collectionName);
-            }
             return new COMAdminCatalogCollection();
         }
     }
 
     /// <summary>
-    /// A collection of the catalog: Populate reads copies of the objects, SaveChanges writes them back.
+    /// Populate reads copies of the applications; SaveChanges writes them back.
     /// </summary>
-    public class COMAdminCatalogCollection : IEnumerable
+    public class COMAdminCatalogCollection : List<CatalogApplication>
     {
-        private List<CatalogApplication> m_Items = new List<CatalogApplication>();
-
         public void Populate()
         {
-            m_Items = COMAdminCatalogClass.Applications.Select(application => application.Copy()).ToList();
+            AddRange(COMAdminCatalogClass.Applications.Select(Copy));
         }
 
-        public IEnumerator GetEnumerator()
+        public void SaveChanges()
         {
-            return m_Items.GetEnumerator();
+            COMAdminCatalogClass.Applications = this.Select(Copy).ToList();
         }
 
-        public int SaveChanges()
+        private static CatalogApplication Copy(CatalogApplication application)
         {
-            foreach (CatalogApplication item in m_Items)
-            {
-                item.Save();
-            }
-            return m_Items.Count;
+            CatalogApplication copy = new CatalogApplication(application.Name);
+            application.ToList().ForEach(value => copy.Add(value.Key, value.Value));
+            return copy;
         }
     }
 }

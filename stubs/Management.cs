@@ -1,61 +1,36 @@
-// Stand-in for WMI (System.Management), which Mono does not implement: a plain in-memory
-// repository of the detected computer's WMI instances that the caller fills, WQL
-// "select ... from Class [where prop = '...']" over it, the Win32_Service methods, and
-// StdRegProv over this computer's registry. Only the members that the library calls.
+// Stand-in for WMI (System.Management), which Mono leaves unimplemented: the instances that the caller
+// adds, WQL "select ... from Class [where prop = '...']", the Win32_Service methods, and StdRegProv over
+// this computer's registry. Only the members the library calls.
 namespace System.Management
 {
-    using System;
-    using System.Collections;
     using System.Collections.Generic;
     using System.Linq;
     using System.Text.RegularExpressions;
     using Microsoft.Win32;
 
-    /// <summary>
-    /// The stand-in computer's WMI instances, per class (names compared ignoring case).
-    /// </summary>
     public static class WmiRepository
     {
-        private static readonly Dictionary<string, List<ManagementObject>> s_Instances = new Dictionary<string, List<ManagementObject>>(StringComparer.OrdinalIgnoreCase);
+        internal static readonly List<ManagementObject> Instances = new List<ManagementObject>();
 
         /// <summary>
-        /// Add an instance of a WMI class.
+        /// Add an instance of a WMI class: its property names and values in turn.
         /// </summary>
-        /// <param name="className">WMI class, e.g. Win32_Service</param>
-        /// <param name="properties">property names and values</param>
-        public static void Add(string className, IDictionary<string, object> properties)
+        public static void Add(string className, params object[] namesAndValues)
         {
             ManagementObject instance = new ManagementObject(className);
-            foreach (KeyValuePair<string, object> property in properties)
+            for (int i = 0; i < namesAndValues.Length; i += 2)
             {
-                instance[property.Key] = property.Value;
+                instance[(string)namesAndValues[i]] = namesAndValues[i + 1];
             }
-            GetInstances(className).Add(instance);
+            Instances.Add(instance);
         }
 
-        /// <summary>
-        /// Remove every instance of every class.
-        /// </summary>
         public static void Clear()
         {
-            s_Instances.Clear();
-        }
-
-        internal static List<ManagementObject> GetInstances(string className)
-        {
-            List<ManagementObject> instances;
-            if (!s_Instances.TryGetValue(className, out instances))
-            {
-                instances = new List<ManagementObject>();
-                s_Instances[className] = instances;
-            }
-            return instances;
+            Instances.Clear();
         }
     }
 
-    /// <summary>
-    /// Credentials of a remote connection; accepted, not checked.
-    /// </summary>
     public class ConnectionOptions
     {
         public string Username { get; set; }
@@ -63,39 +38,26 @@ namespace System.Management
         public string Password { get; set; }
     }
 
-    /// <summary>
-    /// A WMI namespace on a computer; the stand-in has one computer.
-    /// </summary>
     public class ManagementScope
     {
-        public ManagementScope(string path)
-        {
-        }
-
-        public ManagementScope(string path, ConnectionOptions options)
+        public ManagementScope(string path, ConnectionOptions options = null)
         {
         }
     }
 
-    /// <summary>
-    /// Path of a WMI class.
-    /// </summary>
     public class ManagementPath
     {
-        internal readonly string ClassName;
+        internal readonly string Path;
 
         public ManagementPath(string path)
         {
-            ClassName = path;
+            Path = path;
         }
     }
 
-    /// <summary>
-    /// A WQL query.
-    /// </summary>
     public class ObjectQuery
     {
-        internal string QueryString;
+        internal readonly string QueryString;
 
         public ObjectQuery(string query)
         {
@@ -103,24 +65,16 @@ namespace System.Management
         }
     }
 
-    /// <summary>
-    /// A WQL select query, or a bare class name meaning every instance of it.
-    /// </summary>
     public class SelectQuery : ObjectQuery
     {
-        public SelectQuery(string queryOrClassName)
-            : base(queryOrClassName.Trim().Contains(" ") ? queryOrClassName : "select * from " + queryOrClassName.Trim())
+        public SelectQuery(string query)
+            : base(query.Contains(" ") ? query : "select * from " + query)
         {
         }
     }
 
-    /// <summary>
-    /// Runs a WQL query over the repository.
-    /// </summary>
     public class ManagementObjectSearcher : IDisposable
     {
-        private static readonly Regex s_Wql = new Regex(@"^\s*select\s+.+?\s+from\s+(\w+)(?:\s+where\s+(\w+)\s*=\s*'((?:[^'\\]|\\.)*)')?\s*$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
-
         private readonly ObjectQuery m_Query;
 
         public ManagementObjectSearcher(ManagementScope scope, ObjectQuery query)
@@ -130,19 +84,9 @@ namespace System.Management
 
         public ManagementObjectCollection Get()
         {
-            Match match = s_Wql.Match(m_Query.QueryString);
-            if (!match.Success)
-            {
-                throw new ArgumentException(String.Format("Invalid query: {0}", m_Query.QueryString));
-            }
-            IEnumerable<ManagementObject> instances = WmiRepository.GetInstances(match.Groups[1].Value);
-            if (match.Groups[2].Success)
-            {
-                string property = match.Groups[2].Value;
-                string value = Regex.Replace(match.Groups[3].Value, @"\\(.)", "$1");
-                instances = instances.Where(instance => String.Compare(String.Format("{0}", instance[property]), value, true) == 0);
-            }
-            return new ManagementObjectCollection(instances.ToList());
+            Match match = Regex.Match(m_Query.QueryString, @"^select .+ from (\w+)(?: where (\w+) = '((?:[^'\\]|\\.)*)')?$", RegexOptions.IgnoreCase);
+            string value = Regex.Replace(match.Groups[3].Value, @"\\(.)", "$1");
+            return new ManagementObjectCollection(match.Groups[1].Value, instance => !match.Groups[2].Success || ManagementBaseObject.Same(instance[match.Groups[2].Value], value));
         }
 
         public void Dispose()
@@ -150,69 +94,45 @@ namespace System.Management
         }
     }
 
-    /// <summary>
-    /// The instances a query or a class returns.
-    /// </summary>
-    public class ManagementObjectCollection : IEnumerable
+    public class ManagementObjectCollection : List<ManagementObject>
     {
-        private readonly List<ManagementObject> m_Items;
-
-        internal ManagementObjectCollection(List<ManagementObject> items)
+        internal ManagementObjectCollection(string className, Func<ManagementObject, bool> where)
+            : base(WmiRepository.Instances.Where(instance => ManagementBaseObject.Same(instance.ClassName, className) && where(instance)))
         {
-            m_Items = items;
-        }
-
-        public int Count
-        {
-            get { return m_Items.Count; }
-        }
-
-        public IEnumerator GetEnumerator()
-        {
-            return m_Items.GetEnumerator();
         }
     }
 
-    /// <summary>
-    /// A property of a WMI object.
-    /// </summary>
     public class PropertyData
     {
-        public string Name { get; internal set; }
+        public string Name { get; set; }
 
-        public object Value { get; internal set; }
+        public object Value { get; set; }
     }
 
-    /// <summary>
-    /// A WMI object: an instance, or the parameters of a method.
-    /// </summary>
-    public class ManagementBaseObject
+    public class ManagementBaseObject : Dictionary<string, object>
     {
-        private readonly Dictionary<string, object> m_Properties = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
-
-        public object this[string propertyName]
+        public ManagementBaseObject()
+            : base(StringComparer.OrdinalIgnoreCase)
         {
-            get
-            {
-                object value;
-                m_Properties.TryGetValue(propertyName, out value);
-                return value;
-            }
-            set
-            {
-                m_Properties[propertyName] = value;
-            }
         }
 
-        public IEnumerable<PropertyData> Properties
+        public new object this[string propertyName]
         {
-            get { return m_Properties.Select(property => new PropertyData { Name = property.Key, Value = property.Value }).ToList(); }
+            get { return ContainsKey(propertyName) ? base[propertyName] : null; }
+            set { base[propertyName] = value; }
+        }
+
+        public List<PropertyData> Properties
+        {
+            get { return this.Select(property => new PropertyData { Name = property.Key, Value = property.Value }).ToList(); }
+        }
+
+        internal static bool Same(object value, string text)
+        {
+            return String.Compare(String.Format("{0}", value), text, true) == 0;
         }
     }
 
-    /// <summary>
-    /// A WMI instance whose methods can be called.
-    /// </summary>
     public class ManagementObject : ManagementBaseObject, IDisposable
     {
         internal readonly string ClassName;
@@ -227,176 +147,86 @@ namespace System.Management
             return new ManagementBaseObject();
         }
 
+        // Win32_Service's ChangeStartMode, StartService and ResumeService; StdRegProv's EnumKey
         public ManagementBaseObject InvokeMethod(string methodName, ManagementBaseObject inParameters, object options)
         {
-            ManagementBaseObject inParams = inParameters ?? new ManagementBaseObject();
-            ManagementBaseObject outParams = new ManagementBaseObject();
-            uint returnValue;
-            if (String.Compare(ClassName, "StdRegProv", true) == 0)
+            ManagementBaseObject outParameters = new ManagementBaseObject();
+            if (methodName == "EnumKey")
             {
-                returnValue = StdRegProv.Invoke(methodName, inParams, outParams);
+                object[] args = { inParameters["hDefKey"], inParameters["sSubKeyName"], null };
+                outParameters["ReturnValue"] = InvokeMethod(methodName, args);
+                outParameters["sNames"] = args[2];
+                return outParameters;
             }
-            else if (String.Compare(ClassName, "Win32_Service", true) == 0)
+            // StartService answers 14 when disabled and 10 when not stopped; ResumeService 6 when not paused
+            bool start = methodName == "StartService";
+            uint returnValue = start && Same(this["StartMode"], "Disabled") ? 14u : Same(this["State"], start ? "Stopped" : "Paused") ? 0u : start ? 10u : 6u;
+            if (methodName == "ChangeStartMode")
             {
-                returnValue = InvokeServiceMethod(methodName, inParams);
+                this["StartMode"] = inParameters["StartMode"];
+                returnValue = 0;
+            }
+            else if (returnValue == 0)
+            {
+                this["State"] = "Running";
+            }
+            outParameters["ReturnValue"] = returnValue;
+            return outParameters;
+        }
+
+        // StdRegProv: Get/Set...Value (hDefKey, sSubKeyName, sValueName, value), EnumKey (hDefKey, sSubKeyName, sNames)
+        public object InvokeMethod(string methodName, object[] args)
+        {
+            Match method = Regex.Match(methodName, "^(?:(Get|Set)(String|ExpandedString|MultiString|DWORD|Binary)Value|EnumKey)$");
+            if (!method.Success)
+            {
+                throw new NotSupportedException(methodName);
+            }
+            bool write = method.Groups[1].Value == "Set";
+            bool dword = method.Groups[2].Value == "DWORD";
+            RegistryKey key = RegistryKey.OpenBaseKey((RegistryHive)Convert.ToUInt32(args[0]), RegistryView.Default).OpenSubKey((string)args[1], write);
+            if (key == null)
+            {
+                return 2u;
+            }
+            if (methodName == "EnumKey")
+            {
+                args[2] = key.GetSubKeyNames();
+            }
+            else if (write)
+            {
+                RegistryValueKind kind = (RegistryValueKind)Enum.Parse(typeof(RegistryValueKind), method.Groups[2].Value.Replace("Expanded", "Expand"), true);
+                key.SetValue((string)args[2], dword ? unchecked((int)Convert.ToUInt32(args[3])) : args[3], kind);
             }
             else
             {
-                throw new NotSupportedException(String.Format("{0}.{1}", ClassName, methodName));
+                object value = key.GetValue((string)args[2]);
+                args[3] = dword && value != null ? unchecked((uint)(int)value) : value;
+                return value == null ? 2u : 0u;
             }
-            outParams["ReturnValue"] = returnValue;
-            return outParams;
-        }
-
-        /// <summary>
-        /// Call a method with its parameters in order; out parameters are written back into the array.
-        /// </summary>
-        public object InvokeMethod(string methodName, object[] args)
-        {
-            string[] names = StdRegProv.ParameterNames(methodName);
-            ManagementBaseObject inParams = new ManagementBaseObject();
-            for (int i = 0; i < args.Length && i < names.Length; i++)
-            {
-                inParams[names[i]] = args[i];
-            }
-            ManagementBaseObject outParams = InvokeMethod(methodName, inParams, null);
-            for (int i = 0; i < args.Length && i < names.Length; i++)
-            {
-                if (outParams[names[i]] != null)
-                {
-                    args[i] = outParams[names[i]];
-                }
-            }
-            return outParams["ReturnValue"];
+            return 0u;
         }
 
         public void Dispose()
         {
         }
-
-        private uint InvokeServiceMethod(string methodName, ManagementBaseObject inParams)
-        {
-            string state = String.Format("{0}", this["State"]);
-            switch (methodName)
-            {
-                case "ChangeStartMode":
-                    this["StartMode"] = inParams["StartMode"];
-                    return 0;
-                case "StartService":
-                    if (String.Compare(String.Format("{0}", this["StartMode"]), "Disabled", true) == 0)
-                    {
-                        return 14;
-                    }
-                    if (String.Compare(state, "Stopped", true) != 0)
-                    {
-                        return 10;
-                    }
-                    this["State"] = "Running";
-                    return 0;
-                case "ResumeService":
-                    if (String.Compare(state, "Paused", true) != 0)
-                    {
-                        return 6;
-                    }
-                    this["State"] = "Running";
-                    return 0;
-                default:
-                    throw new NotSupportedException(String.Format("Win32_Service.{0}", methodName));
-            }
-        }
     }
 
-    /// <summary>
-    /// A WMI class: its instances, or its static methods (StdRegProv).
-    /// </summary>
     public class ManagementClass : ManagementObject
     {
         public ManagementClass(string path)
-            : this(null, new ManagementPath(path), null)
+            : base(path)
         {
         }
 
         public ManagementClass(ManagementScope scope, ManagementPath path, object options)
-            : base(path.ClassName)
+            : base(path.Path)
         {
         }
 
         public ManagementObjectCollection GetInstances()
         {
-            return new ManagementObjectCollection(WmiRepository.GetInstances(ClassName).ToList());
-        }
-    }
-
-    /// <summary>
-    /// StdRegProv over this computer's registry.
-    /// </summary>
-    internal static class StdRegProv
-    {
-        private const uint ERROR_FILE_NOT_FOUND = 2;
-
-        internal static string[] ParameterNames(string methodName)
-        {
-            if (methodName == "EnumKey")
-            {
-                return new string[] { "hDefKey", "sSubKeyName", "sNames" };
-            }
-            return new string[] { "hDefKey", "sSubKeyName", "sValueName", ValueParameter(methodName) };
-        }
-
-        internal static uint Invoke(string methodName, ManagementBaseObject inParams, ManagementBaseObject outParams)
-        {
-            RegistryHive hive = (RegistryHive)unchecked((int)Convert.ToUInt32(inParams["hDefKey"]));
-            bool write = methodName.StartsWith("Set");
-            RegistryKey key = RegistryKey.OpenBaseKey(hive, RegistryView.Default).OpenSubKey((string)inParams["sSubKeyName"], write);
-            if (key == null)
-            {
-                return ERROR_FILE_NOT_FOUND;
-            }
-            if (methodName == "EnumKey")
-            {
-                outParams["sNames"] = key.GetSubKeyNames();
-                return 0;
-            }
-            string valueName = (string)inParams["sValueName"];
-            string valueParameter = ValueParameter(methodName);
-            RegistryValueKind kind = ValueKind(methodName);
-            if (write)
-            {
-                object value = inParams[valueParameter];
-                key.SetValue(valueName, kind == RegistryValueKind.DWord ? unchecked((int)Convert.ToUInt32(value)) : value, kind);
-                return 0;
-            }
-            object current = key.GetValue(valueName);
-            if (current == null)
-            {
-                return ERROR_FILE_NOT_FOUND;
-            }
-            outParams[valueParameter] = kind == RegistryValueKind.DWord ? unchecked((uint)(int)current) : current;
-            return 0;
-        }
-
-        private static string ValueParameter(string methodName)
-        {
-            return ValueKind(methodName) == RegistryValueKind.DWord || ValueKind(methodName) == RegistryValueKind.Binary ? "uValue" : "sValue";
-        }
-
-        private static RegistryValueKind ValueKind(string methodName)
-        {
-            switch (methodName.Substring(3))
-            {
-                case "StringValue":
-                    return RegistryValueKind.String;
-                case "ExpandedStringValue":
-                    return RegistryValueKind.ExpandString;
-                case "MultiStringValue":
-                    return RegistryValueKind.MultiString;
-                case "DWORDValue":
-                    return RegistryValueKind.DWord;
-                case "BinaryValue":
-                    return RegistryValueKind.Binary;
-                default:
-                    throw new NotSupportedException(String.Format("StdRegProv.{0}", methodName));
-            }
+            return new ManagementObjectCollection(ClassName, instance => true);
         }
     }
 }
