@@ -1,93 +1,86 @@
-// Stand-in for the COM+ catalog (COMAdmin, a COM type library of Windows): the applications that the
-// caller adds. Only the members the library calls.
-namespace COMAdmin
+// Stand-in for the COM+ catalog (COMAdmin, a COM type library of Windows): the applications that the caller
+// adds; Populate reads copies of them, SaveChanges writes the copies back. Only the members the library calls.
+namespace COMAdmin;
+
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+public enum COMAdminAuthenticationLevelOptions
 {
-    using System;
-    using System.Collections.Generic;
-    using System.Linq;
+    COMAdminAuthenticationConnect = 2
+}
 
-    public enum COMAdminAuthenticationLevelOptions
+public enum COMAdminImpersonationLevelOptions
+{
+    COMAdminImpersonationIdentify = 2
+}
+
+public enum COMAdminAccessChecksLevelOptions
+{
+    COMAdminAccessChecksApplicationLevel = 0
+}
+
+public interface ICatalogObject
+{
+    object Name { get; }
+
+    object get_Value(string propertyName);
+
+    void set_Value(string propertyName, object value);
+}
+
+public class CatalogApplication : Dictionary<string, object>, ICatalogObject
+{
+    public CatalogApplication(object name)
     {
-        COMAdminAuthenticationConnect = 2
+        Name = name;
     }
 
-    public enum COMAdminImpersonationLevelOptions
+    public object Name { get; private set; }
+
+    public object get_Value(string propertyName)
     {
-        COMAdminImpersonationIdentify = 2
+        return this[propertyName];
     }
 
-    public enum COMAdminAccessChecksLevelOptions
+    public void set_Value(string propertyName, object value)
     {
-        COMAdminAccessChecksApplicationLevel = 0
+        // COM passes an enum as its number
+        this[propertyName] = value is Enum ? Convert.ToInt32(value) : value;
     }
 
-    public interface ICatalogObject
+    internal CatalogApplication Copy()
     {
-        object Name { get; }
+        CatalogApplication copy = new CatalogApplication(Name);
+        this.ToList().ForEach(value => copy.Add(value.Key, value.Value));
+        return copy;
+    }
+}
 
-        object get_Value(string propertyName);
+public class COMAdminCatalogClass
+{
+    public static List<CatalogApplication> Applications = new List<CatalogApplication>();
 
-        void set_Value(string propertyName, object value);
+    public void Connect(string machineName)
+    {
     }
 
-    /// <summary>
-    /// A COM+ application: its name and property values (Activation, Authentication, ...).
-    /// </summary>
-    public class CatalogApplication : Dictionary<string, object>, ICatalogObject
+    public object GetCollection(string collectionName)
     {
-        public CatalogApplication(object name)
-        {
-            Name = name;
-        }
+        return new COMAdminCatalogCollection();
+    }
+}
 
-        public object Name { get; private set; }
-
-        public object get_Value(string propertyName)
-        {
-            return this[propertyName];
-        }
-
-        public void set_Value(string propertyName, object value)
-        {
-            // COM passes an enum as its number
-            this[propertyName] = value is Enum ? Convert.ToInt32(value) : value;
-        }
+public class COMAdminCatalogCollection : List<CatalogApplication>
+{
+    public void Populate()
+    {
+        AddRange(COMAdminCatalogClass.Applications.Select(application => application.Copy()));
     }
 
-    public class COMAdminCatalogClass
+    public void SaveChanges()
     {
-        public static List<CatalogApplication> Applications = new List<CatalogApplication>();
-
-        public void Connect(string machineName)
-        {
-        }
-
-        public object GetCollection(string collectionName)
-        {
-            return new COMAdminCatalogCollection();
-        }
-    }
-
-    /// <summary>
-    /// Populate reads copies of the applications; SaveChanges writes them back.
-    /// </summary>
-    public class COMAdminCatalogCollection : List<CatalogApplication>
-    {
-        public void Populate()
-        {
-            AddRange(COMAdminCatalogClass.Applications.Select(Copy));
-        }
-
-        public void SaveChanges()
-        {
-            COMAdminCatalogClass.Applications = this.Select(Copy).ToList();
-        }
-
-        private static CatalogApplication Copy(CatalogApplication application)
-        {
-            CatalogApplication copy = new CatalogApplication(application.Name);
-            application.ToList().ForEach(value => copy.Add(value.Key, value.Value));
-            return copy;
-        }
+        COMAdminCatalogClass.Applications = this.Select(application => application.Copy()).ToList();
     }
 }

@@ -1,36 +1,35 @@
 // Stand-in for the sohu cityjson service (http://pv.sohu.com/cityjson?ie=utf-8): an HTTP server on this
-// computer, reached as the caller's proxy, answering with the address that the request came from.
-namespace Kingdee.DeskTool.Detector.Stubs
+// computer, reached as the caller's proxy, answering with the address the request came from.
+namespace Kingdee.DeskTool.Detector.Stubs;
+
+using System;
+using System.Net;
+using System.Text;
+
+public class SohuCityJsonServer : IDisposable
 {
-    using System;
-    using System.Net;
-    using System.Text;
+    private readonly HttpListener m_Listener = new HttpListener();
 
-    public class SohuCityJsonServer : IDisposable
+    public SohuCityJsonServer(int port)
     {
-        private readonly HttpListener m_Listener = new HttpListener();
+        m_Listener.Prefixes.Add(String.Format("http://*:{0}/", port));
+        m_Listener.Start();
+        m_Listener.BeginGetContext(OnRequest, null);
+    }
 
-        public SohuCityJsonServer(int port)
+    public void Dispose()
+    {
+        m_Listener.Close();
+    }
+
+    private void OnRequest(IAsyncResult result)
+    {
+        if (m_Listener.IsListening)
         {
-            m_Listener.Prefixes.Add(String.Format("http://*:{0}/", port));
-            m_Listener.Start();
+            HttpListenerContext context = m_Listener.EndGetContext(result);
             m_Listener.BeginGetContext(OnRequest, null);
-        }
-
-        public void Dispose()
-        {
-            m_Listener.Close();
-        }
-
-        private void OnRequest(IAsyncResult result)
-        {
-            if (m_Listener.IsListening)
-            {
-                HttpListenerContext context = m_Listener.EndGetContext(result);
-                m_Listener.BeginGetContext(OnRequest, null);
-                byte[] body = Encoding.UTF8.GetBytes(String.Format("var returnCitySN = {{\"cip\": \"{0}\", \"cid\": \"CN\", \"cname\": \"CHINA\"}};", context.Request.RemoteEndPoint.Address));
-                context.Response.Close(body, false);
-            }
+            string answer = String.Format("var returnCitySN = {{\"cip\": \"{0}\", \"cid\": \"CN\", \"cname\": \"CHINA\"}};", context.Request.RemoteEndPoint.Address);
+            context.Response.Close(Encoding.UTF8.GetBytes(answer), false);
         }
     }
 }

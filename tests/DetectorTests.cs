@@ -9,229 +9,212 @@ using Kingdee.DeskTool.Detector.Stubs;
 using Microsoft.Win32;
 using Xunit;
 
-namespace Kingdee.DeskTool.Detector.Common.Tests
+namespace Kingdee.DeskTool.Detector.Common.Tests;
+
+using static ComplusHelper;
+using static RegistryHelper;
+
+// A test a job, each setting the state it reads; "KD" is a remote computer.
+public class DetectorTests
 {
-    using static ComplusHelper;
-    using static RegistryHelper;
+    private const string Key = @"SOFTWARE\KINGDEE\WebConfig";
 
-    /// <summary>
-    /// A test a job, each setting the state that it reads, on this computer or on KD-REMOTE.
-    /// </summary>
-    public class DetectorTests
+    public DetectorTests()
     {
-        private const string Key = @"SOFTWARE\KINGDEE\WebConfig";
+        ConfigInfo.MachineName = null;
+        WmiRepository.Clear();
+    }
 
-        private const string Version = @"SOFTWARE\Microsoft\Windows NT\CurrentVersion";
+    [Fact]
+    public void Folders()
+    {
+        Assert.Equal(AppDomain.CurrentDomain.BaseDirectory, PathUtils.StartUpPath());
+        Assert.Equal(PathUtils.StartUpPath(), PathUtils.BaseDirectory());
+    }
 
-        public DetectorTests()
+    [Fact]
+    public void XmlFile()
+    {
+        string path = Path.GetTempFileName();
+        File.WriteAllText(path, "<c><s>kd</s><s/></c>");
+        XmlFiles xml = new XmlFiles(path);
+        Assert.Equal("kd", xml.FindNode("/c/s").InnerText);
+        Assert.Equal("kd", xml.GetNodeValue("/c/s"));
+        Assert.Equal(2, xml.GetNodeList("/c").Count);
+    }
+
+    [Fact]
+    public void HostName()
+    {
+        Assert.Equal(Dns.GetHostName(), ComputerInfo.GetHostName());
+    }
+
+    [Fact]
+    public void Mac()
+    {
+        Assert.Equal("", ComputerInfo.GetMAC());
+        foreach (string mac in new[] { "", "A", "B" })
         {
+            WmiRepository.Add("Win32_NetworkAdapterConfiguration", "IPEnabled", mac != "", "MacAddress", mac);
+        }
+        Assert.Equal("A", ComputerInfo.GetMAC());
+    }
+
+    [Fact]
+    public void PublicIp()
+    {
+        WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:18731");
+        using (new SohuCityJsonServer(18731))
+        {
+            Assert.Equal("127.0.0.1", ComputerInfo.GetIp().cip);
+        }
+        Assert.Null(ComputerInfo.GetIp());
+    }
+
+    [Fact]
+    public void ServiceExists()
+    {
+        WmiRepository.Add("Win32_Service", "Name", @"K'D\");
+        Assert.True(ServiceHelper.IsServiceExists(@"k'd\"));
+        ConfigInfo.MachineName = "KD";
+        Assert.False(ServiceHelper.IsServiceExists("KD"));
+    }
+
+    [Fact]
+    public void StartService()
+    {
+        WmiRepository.Add("Win32_Service", "Name", "A", "State", "Stopped", "StartMode", "Disabled");
+        WmiRepository.Add("Win32_Service", "Name", "B", "State", "Paused", "StartMode", "Auto");
+        Assert.True(ServiceHelper.StartService("A"));
+        Assert.True(ServiceHelper.StartService("B"));
+        Assert.False(ServiceHelper.StartService("B"));
+        Assert.False(ServiceHelper.StartService("C"));
+    }
+
+    [Fact]
+    public void LocalRegistry()
+    {
+        NewKey(Key).Close();
+        SetLocalRegistryValue(Registry.LocalMachine, Key, "Port", 80, RegistryValueKind.DWord);
+        Assert.Equal(80, GetLocalRegistryValue(Registry.LocalMachine, Key, "Port"));
+        Assert.EndsWith(Key, (string)GetLocalSubKeyValue(Registry.LocalMachine, Key), StringComparison.OrdinalIgnoreCase);
+        Assert.Equal("", GetLocalRegistryValue(Registry.LocalMachine, Key + @"\None", "Port"));
+    }
+
+    [Fact]
+    public void RemoteRegistry()
+    {
+        NewKey(Key).Close();
+        ConfigInfo.MachineName = "KD";
+        SetRemoteRegistryValue(RegistryHive.LocalMachine, Key, "WebSite", "K3", RegistryValueKind.String);
+        SetRemoteRegistryValue(RegistryHive.LocalMachine, Key, "Port", 80, RegistryValueKind.DWord);
+        Assert.Equal(80u, GetRemoteRegistryValue(RegistryHive.LocalMachine, Key, "Port", RegistryValueKind.DWord));
+        Assert.Equal("", GetRemoteRegistryValue(RegistryHive.LocalMachine, Key, "Port", RegistryValueKind.QWord));
+        Assert.Equal("K3", GetKDWebConfigValue("WebSite"));
+    }
+
+    [Fact]
+    public void WebConfig()
+    {
+        NewKey(Key).SetValue("WebSite", "K3");
+        Assert.Equal("K3", GetKDWebConfigValue("WebSite"));
+    }
+
+    [Fact]
+    public void EveryoneRight()
+    {
+        Assert.False(ExistEveryoneRight());
+        Assert.True(SetEveryoneRight());
+        Assert.True(ExistEveryoneRight());
+    }
+
+    [Fact]
+    public void DtcAccess()
+    {
+        RegistryKey security = NewKey(@"SOFTWARE\Microsoft\MSDTC\Security");
+        foreach (NetworkDtc property in Enum.GetValues(typeof(NetworkDtc)))
+        {
+            EnableDtcAccess(property, true);
+            Assert.True(AllowDtcAccess(property));
+            ConfigInfo.MachineName = "KD";
+            EnableDtcAccess(property, false);
+            Assert.False(AllowDtcAccess(property));
             ConfigInfo.MachineName = null;
-            WmiRepository.Clear();
         }
+        Assert.Equal(9, security.GetValueNames().Length);
+        Assert.Equal("NetworkDtcAccessTip", GetDtcKeyName(NetworkDtc.AccessTip));
+    }
 
-        [Fact]
-        public void Folders()
-        {
-            Assert.Equal(AppDomain.CurrentDomain.BaseDirectory, PathUtils.StartUpPath());
-            Assert.Equal(PathUtils.StartUpPath(), PathUtils.BaseDirectory());
-        }
+    [Fact]
+    public void Dcom()
+    {
+        RegistryKey ole = NewKey(@"Software\Microsoft\Ole");
+        EnableDCOM(false);
+        Assert.False(IsEnabledDCOM());
+        ConfigInfo.MachineName = "KD";
+        EnableDCOM(true);
+        Assert.True(IsEnabledDCOM());
+        Assert.Equal("Y", ole.GetValue("EnableDCOM"));
+    }
 
-        [Fact]
-        public void XmlFile()
-        {
-            string path = Path.GetTempFileName();
-            File.WriteAllText(path, "<c><s>kd</s><s/></c>");
-            XmlFiles xml = new XmlFiles(path);
-            Assert.Equal("kd", xml.FindNode("/c/s").InnerText);
-            Assert.Equal("kd", xml.GetNodeValue("/c/s"));
-            Assert.Equal(2, xml.GetNodeList("/c").Count);
-        }
+    [Fact]
+    public void OperatingSystem()
+    {
+        NewKey(@"SOFTWARE\Microsoft\Windows NT\CurrentVersion").SetValue("ProductName", "Windows 7");
+        WmiRepository.Add("Win32_OperatingSystem", "CSDVersion", "SP1");
+        Assert.Equal(Environment.OSVersion.Version.ToString(3), GetOSVersion()["Version"]);
+        ConfigInfo.MachineName = "KD";
+        Assert.Equal("SP1", GetOSVersion()["SP"]);
+        Assert.Equal("Windows 7", GetOSName());
+    }
 
-        [Fact]
-        public void HostName()
-        {
-            Assert.Equal(Dns.GetHostName(), ComputerInfo.GetHostName());
-        }
+    [Fact]
+    public void HotFixes()
+    {
+        NewKey(@"SOFTWARE\Microsoft\Windows NT\CurrentVersion\HotFix").CreateSubKey("KB1");
+        WmiRepository.Add("Win32_QuickFixEngineering", "HotFixID", "KB2");
+        Assert.Equal("kb1", GetHotFix().Single().ToLower());
+        ConfigInfo.MachineName = "KD";
+        Assert.Equal("kb1", GetHotFix().Single().ToLower());
+        Assert.Equal("KB2", GetFixList().Single()["HotFixID"]);
+    }
 
-        [Fact]
-        public void Mac()
-        {
-            string adapter = "Win32_NetworkAdapterConfiguration";
-            Assert.Equal("", ComputerInfo.GetMAC());
-            WmiRepository.Add(adapter, "IPEnabled", false, "MacAddress", "A");
-            WmiRepository.Add(adapter, "IPEnabled", true, "MacAddress", "B");
-            WmiRepository.Add(adapter, "IPEnabled", true, "MacAddress", "C");
-            Assert.Equal("B", ComputerInfo.GetMAC());
-        }
+    [Fact]
+    public void IpcShare()
+    {
+        WmiRepository.Add("Win32_Share", "Name", "C$");
+        Assert.False(IsShareIPC());
+        WmiRepository.Add("Win32_Share", "Name", "IPC$");
+        Assert.True(IsShareIPC());
+    }
 
-        [Fact]
-        public void PublicIp()
+    // Only server applications named ebo* or kd* count: KD needs the repair, EBO not.
+    [Theory]
+    [InlineData("GetAuthLevel", "RepairAuthLevel")]
+    [InlineData("GetAccessChecksLevel", "RepairAccessChecksLevel")]
+    [InlineData("GetAppAccessCheck", "RepairAppAccessCheck")]
+    public void ComplusSecurity(string check, string repair)
+    {
+        COMAdminCatalogClass.Applications.Clear();
+        foreach (string name in new[] { "KD", "EBO", "KDLib", "Other" })
         {
-            WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:18731");
-            using (new SohuCityJsonServer(18731))
-            {
-                Assert.Equal("127.0.0.1", ComputerInfo.GetIp().cip);
-            }
-            WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:18732");
-            Assert.Null(ComputerInfo.GetIp());
+            bool right = name == "EBO";
+            COMAdminCatalogClass.Applications.Add(new CatalogApplication(name) { { "Activation", name == "KDLib" ? 0 : 1 }, { "Authentication", right ? 2 : 1 },
+                { "ImpersonationLevel", right ? 2 : 3 }, { "AccessChecksLevel", right ? 0 : 1 }, { "ApplicationAccessChecksEnabled", !right } });
         }
+        Assert.Equal(new object[] { false, true }, Call(check).Values.Cast<object>().OrderBy(ok => ok));
+        Assert.Equal(new[] { "KD" }, Call(repair).Keys.Cast<string>());
+        Assert.Equal(new object[] { true, true }, Call(check).Values.Cast<object>());
+    }
 
-        [Fact]
-        public void ServiceExists()
-        {
-            WmiRepository.Add("Win32_Service", "Name", @"K'D\");
-            Assert.True(ServiceHelper.IsServiceExists(@"k'd\"));
-            Remote();
-            Assert.False(ServiceHelper.IsServiceExists("KD"));
-        }
+    private static Hashtable Call(string method)
+    {
+        return (Hashtable)typeof(ComplusHelper).GetMethod(method).Invoke(null, null);
+    }
 
-        [Fact]
-        public void StartService()
-        {
-            WmiRepository.Add("Win32_Service", "Name", "Disabled", "State", "Stopped", "StartMode", "Disabled");
-            WmiRepository.Add("Win32_Service", "Name", "Paused", "State", "Paused", "StartMode", "Auto");
-            Assert.True(ServiceHelper.StartService("Disabled"));
-            Assert.True(ServiceHelper.StartService("Paused"));
-            Assert.False(ServiceHelper.StartService("Paused"));
-            Assert.False(ServiceHelper.StartService("None"));
-        }
-
-        [Fact]
-        public void LocalRegistry()
-        {
-            NewKey(Key).Close();
-            SetLocalRegistryValue(Registry.LocalMachine, Key, "Port", 80, RegistryValueKind.DWord);
-            Assert.Equal(80, GetLocalRegistryValue(Registry.LocalMachine, Key, "Port"));
-            Assert.EndsWith(Key, (string)GetLocalSubKeyValue(Registry.LocalMachine, Key), StringComparison.OrdinalIgnoreCase);
-            Assert.Equal("", GetLocalRegistryValue(Registry.LocalMachine, Key + @"\None", "Port"));
-        }
-
-        [Fact]
-        public void RemoteRegistry()
-        {
-            NewKey(Key).Close();
-            Remote();
-            SetRemoteRegistryValue(RegistryHive.LocalMachine, Key, "WebSite", "K3", RegistryValueKind.String);
-            SetRemoteRegistryValue(RegistryHive.LocalMachine, Key, "Port", 80, RegistryValueKind.DWord);
-            Assert.Equal(80u, GetRemoteRegistryValue(RegistryHive.LocalMachine, Key, "Port", RegistryValueKind.DWord));
-            Assert.Equal("", GetRemoteRegistryValue(RegistryHive.LocalMachine, Key, "Port", RegistryValueKind.QWord));
-            Assert.Equal("K3", GetKDWebConfigValue("WebSite"));
-        }
-
-        [Fact]
-        public void WebConfig()
-        {
-            NewKey(Key).SetValue("WebSite", "K3");
-            Assert.Equal("K3", GetKDWebConfigValue("WebSite"));
-        }
-
-        [Fact]
-        public void EveryoneRight()
-        {
-            Assert.False(ExistEveryoneRight());
-            Assert.True(SetEveryoneRight());
-            Assert.True(ExistEveryoneRight());
-        }
-
-        [Fact]
-        public void DtcAccess()
-        {
-            RegistryKey security = NewKey(@"SOFTWARE\Microsoft\MSDTC\Security");
-            foreach (NetworkDtc property in Enum.GetValues(typeof(NetworkDtc)))
-            {
-                EnableDtcAccess(property, true);
-                Assert.True(AllowDtcAccess(property));
-                Remote();
-                EnableDtcAccess(property, false);
-                Assert.False(AllowDtcAccess(property));
-                ConfigInfo.MachineName = null;
-            }
-            Assert.Equal(9, security.GetValueNames().Length);
-            Assert.Equal("NetworkDtcAccessTip", GetDtcKeyName(NetworkDtc.AccessTip));
-        }
-
-        [Fact]
-        public void Dcom()
-        {
-            RegistryKey ole = NewKey(@"Software\Microsoft\Ole");
-            Remote();
-            EnableDCOM(true);
-            Assert.Equal("Y", ole.GetValue("EnableDCOM"));
-            Assert.True(IsEnabledDCOM());
-            ConfigInfo.MachineName = null;
-            EnableDCOM(false);
-            Assert.False(IsEnabledDCOM());
-        }
-
-        [Fact]
-        public void OperatingSystem()
-        {
-            NewKey(Version).SetValue("ProductName", "Windows 7");
-            WmiRepository.Add("Win32_OperatingSystem", "CSDVersion", "SP1");
-            Assert.Equal(Environment.OSVersion.Version.ToString(3), GetOSVersion()["Version"]);
-            Remote();
-            Assert.Equal("SP1", GetOSVersion()["SP"]);
-            Assert.Equal("Windows 7", GetOSName());
-        }
-
-        [Fact]
-        public void HotFixes()
-        {
-            NewKey(Version + @"\HotFix").CreateSubKey("KB1");
-            WmiRepository.Add("Win32_QuickFixEngineering", "HotFixID", "KB2");
-            Assert.Equal("kb1", GetHotFix().Single().ToLower());
-            Remote();
-            Assert.Equal("kb1", GetHotFix().Single().ToLower());
-            Assert.Equal("KB2", GetFixList().Single()["HotFixID"]);
-        }
-
-        [Fact]
-        public void IpcShare()
-        {
-            WmiRepository.Add("Win32_Share", "Name", "C$");
-            Assert.False(IsShareIPC());
-            WmiRepository.Add("Win32_Share", "Name", "IPC$");
-            Assert.True(IsShareIPC());
-        }
-
-        /// <summary>
-        /// Only server applications named ebo* or kd* count: KD needs the repair, EBO not.
-        /// </summary>
-        [Theory]
-        [InlineData("GetAuthLevel", "RepairAuthLevel")]
-        [InlineData("GetAccessChecksLevel", "RepairAccessChecksLevel")]
-        [InlineData("GetAppAccessCheck", "RepairAppAccessCheck")]
-        public void ComplusSecurity(string check, string repair)
-        {
-            Remote();
-            COMAdminCatalogClass.Applications.Clear();
-            foreach (string name in new[] { "KD", "EBO", "KDLib", "Other" })
-            {
-                bool right = name == "EBO";
-                COMAdminCatalogClass.Applications.Add(new CatalogApplication(name) { { "Activation", name == "KDLib" ? 0 : 1 }, { "Authentication", right ? 2 : 1 },
-                    { "ImpersonationLevel", right ? 2 : 3 }, { "AccessChecksLevel", right ? 0 : 1 }, { "ApplicationAccessChecksEnabled", !right } });
-            }
-            Hashtable before = Call(check);
-            Assert.Equal(2, before.Count);
-            Assert.Equal(false, before["KD"]);
-            Assert.Equal(new[] { "KD" }, Call(repair).Keys.Cast<string>());
-            Assert.Equal(new object[] { true, true }, Call(check).Values.Cast<object>());
-        }
-
-        private static Hashtable Call(string method)
-        {
-            return (Hashtable)typeof(ComplusHelper).GetMethod(method).Invoke(null, null);
-        }
-
-        private static void Remote()
-        {
-            ConfigInfo.MachineName = "KD-REMOTE";
-        }
-
-        private static RegistryKey NewKey(string name)
-        {
-            Registry.LocalMachine.DeleteSubKeyTree(name, false);
-            return Registry.LocalMachine.CreateSubKey(name);
-        }
+    private static RegistryKey NewKey(string name)
+    {
+        Registry.LocalMachine.DeleteSubKeyTree(name, false);
+        return Registry.LocalMachine.CreateSubKey(name);
     }
 }

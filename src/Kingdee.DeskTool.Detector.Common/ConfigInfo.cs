@@ -13,15 +13,11 @@ namespace Kingdee.DeskTool.Detector.Common
 
         public static string Password { get; set; }
 
-        /// <summary>
-        /// 被检测的计算机是否为本机
-        /// </summary>
         public static bool IsLocalHost
         {
             get
             {
-                return String.IsNullOrEmpty(MachineName) || MachineName == "."
-                    || String.Compare(MachineName, "localhost", true) == 0
+                return String.IsNullOrEmpty(MachineName) || MachineName == "." || String.Compare(MachineName, "localhost", true) == 0
                     || String.Compare(MachineName, ComputerInfo.GetHostName(), true) == 0;
             }
         }

@@ -1,7 +1,7 @@
 namespace Kingdee.DeskTool.Detector.Common
 {
     /// <summary>
-    /// Network DTC access settings under HKLM\SOFTWARE\Microsoft\MSDTC\Security (see GetDtcKeyName)
+    /// The switches under HKLM\SOFTWARE\Microsoft\MSDTC\Security (see GetDtcKeyName)
     /// </summary>
     public enum NetworkDtc
     {
