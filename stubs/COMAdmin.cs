@@ -1,5 +1,5 @@
-// Stand-in for the COM+ catalog (COMAdmin, a COM type library of Windows): the applications that the caller
-// adds; Populate reads copies of them, SaveChanges writes the copies back. Only the members the library calls.
+// Stand-in for the COM+ catalog (COMAdmin): the applications that the caller adds; Populate reads copies of
+// them, SaveChanges writes the copies back. Only the members called.
 namespace COMAdmin;
 
 using System;
@@ -32,7 +32,8 @@ public interface ICatalogObject
 
 public class CatalogApplication : Dictionary<string, object>, ICatalogObject
 {
-    public CatalogApplication(object name)
+    public CatalogApplication(object name, IDictionary<string, object> values = null)
+        : base(values ?? new Dictionary<string, object>())
     {
         Name = name;
     }
@@ -48,13 +49,6 @@ public class CatalogApplication : Dictionary<string, object>, ICatalogObject
     {
         // COM passes an enum as its number
         this[propertyName] = value is Enum ? Convert.ToInt32(value) : value;
-    }
-
-    internal CatalogApplication Copy()
-    {
-        CatalogApplication copy = new CatalogApplication(Name);
-        this.ToList().ForEach(value => copy.Add(value.Key, value.Value));
-        return copy;
     }
 }
 
@@ -76,11 +70,11 @@ public class COMAdminCatalogCollection : List<CatalogApplication>
 {
     public void Populate()
     {
-        AddRange(COMAdminCatalogClass.Applications.Select(application => application.Copy()));
+        AddRange(COMAdminCatalogClass.Applications.Select(application => new CatalogApplication(application.Name, application)));
     }
 
     public void SaveChanges()
     {
-        COMAdminCatalogClass.Applications = this.Select(application => application.Copy()).ToList();
+        COMAdminCatalogClass.Applications = this.Select(application => new CatalogApplication(application.Name, application)).ToList();
     }
 }

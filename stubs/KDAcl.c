@@ -1,5 +1,4 @@
-/* Stand-in for KDAcl.dll, Kingdee's native ACL helper: Everyone's right to COM+ is kept for as long
- * as the process runs, in place of Windows' DCOM security. gcc builds it as libKDAcl.so. */
+/* Stand-in for KDAcl.dll, Kingdee's native ACL helper: Everyone's right to COM+ lasts as long as the process. */
 static int everyone_has_right = 0;
 
 int EveryoneHasRight(int *bRight)

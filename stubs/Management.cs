@@ -1,6 +1,5 @@
-// Stand-in for WMI (System.Management), which Mono leaves unimplemented: the instances that the caller
-// adds, WQL "select ... from Class [where prop = '...']", the Win32_Service methods, and StdRegProv over
-// this computer's registry. Only the members the library calls.
+// Stand-in for WMI (System.Management), unimplemented in Mono: the instances that the caller adds, WQL,
+// the Win32_Service methods, and StdRegProv over this computer's registry. Only the members called.
 namespace System.Management;
 
 using System.Collections.Generic;
@@ -12,9 +11,7 @@ public static class WmiRepository
 {
     internal static readonly List<ManagementObject> Instances = new List<ManagementObject>();
 
-    /// <summary>
-    /// Add an instance of a WMI class: its property names and values in turn.
-    /// </summary>
+    /// <summary>Add an instance of a WMI class: its property names and values in turn.</summary>
     public static void Add(string className, params object[] namesAndValues)
     {
         ManagementObject instance = new ManagementObject(className);
@@ -28,11 +25,6 @@ public static class WmiRepository
     public static void Clear()
     {
         Instances.Clear();
-    }
-
-    internal static bool Same(object value, string text)
-    {
-        return String.Compare(String.Format("{0}", value), text, true) == 0;
     }
 }
 
@@ -92,7 +84,7 @@ public class ManagementObjectSearcher : IDisposable
         Match match = Regex.Match(m_Query, @"^select .+ from (\w+)(?: where (\w+) = '((?:[^'\\]|\\.)*)')?$", RegexOptions.IgnoreCase);
         string value = Regex.Replace(match.Groups[3].Value, @"\\(.)", "$1");
         ManagementObjectCollection instances = new ManagementClass(match.Groups[1].Value).GetInstances();
-        instances.RemoveAll(instance => match.Groups[2].Success && !WmiRepository.Same(instance[match.Groups[2].Value], value));
+        instances.RemoveAll(instance => match.Groups[2].Success && !ManagementBaseObject.Same(instance[match.Groups[2].Value], value));
         return instances;
     }
 
@@ -125,9 +117,14 @@ public class ManagementBaseObject : Dictionary<string, object>
         set { base[propertyName] = value; }
     }
 
-    public List<PropertyData> Properties
+    public IEnumerable<PropertyData> Properties
     {
-        get { return this.Select(property => new PropertyData { Name = property.Key, Value = property.Value }).ToList(); }
+        get { return this.Select(property => new PropertyData { Name = property.Key, Value = property.Value }); }
+    }
+
+    internal static bool Same(object value, string text)
+    {
+        return String.Compare(String.Format("{0}", value), text, true) == 0;
     }
 }
 
@@ -145,7 +142,6 @@ public class ManagementObject : ManagementBaseObject, IDisposable
         return new ManagementBaseObject();
     }
 
-    // Win32_Service's ChangeStartMode, StartService and ResumeService; StdRegProv's EnumKey
     public ManagementBaseObject InvokeMethod(string methodName, ManagementBaseObject inParameters, object options)
     {
         ManagementBaseObject outParameters = new ManagementBaseObject();
@@ -158,21 +154,28 @@ public class ManagementObject : ManagementBaseObject, IDisposable
         }
         // StartService answers 14 when disabled and 10 when not stopped; ResumeService 6 when not paused
         bool start = methodName == "StartService";
-        uint returnValue = start && WmiRepository.Same(this["StartMode"], "Disabled") ? 14u : WmiRepository.Same(this["State"], start ? "Stopped" : "Paused") ? 0u : start ? 10u : 6u;
+        uint returnValue = 0;
         if (methodName == "ChangeStartMode")
         {
             this["StartMode"] = inParameters["StartMode"];
-            returnValue = 0;
         }
-        else if (returnValue == 0)
+        else if (start && Same(this["StartMode"], "Disabled"))
+        {
+            returnValue = 14;
+        }
+        else if (Same(this["State"], start ? "Stopped" : "Paused"))
         {
             this["State"] = "Running";
+        }
+        else
+        {
+            returnValue = start ? 10u : 6u;
         }
         outParameters["ReturnValue"] = returnValue;
         return outParameters;
     }
 
-    // StdRegProv: Get/Set<Kind>Value (hDefKey, sSubKeyName, sValueName, value), EnumKey (hDefKey, sSubKeyName, sNames)
+    // StdRegProv: hDefKey, sSubKeyName, then sValueName and the value, or sNames
     public object InvokeMethod(string methodName, object[] args)
     {
         Match method = Regex.Match(methodName, "^(Get|Set)(String|ExpandedString|MultiString|DWORD|Binary)Value$|^EnumKey$");
@@ -224,7 +227,7 @@ public class ManagementClass : ManagementObject
     public ManagementObjectCollection GetInstances()
     {
         ManagementObjectCollection instances = new ManagementObjectCollection();
-        instances.AddRange(WmiRepository.Instances.Where(instance => WmiRepository.Same(instance.ClassName, ClassName)));
+        instances.AddRange(WmiRepository.Instances.Where(instance => Same(instance.ClassName, ClassName)));
         return instances;
     }
 }

@@ -1,5 +1,4 @@
-// Stand-in for the sohu cityjson service (http://pv.sohu.com/cityjson?ie=utf-8): an HTTP server on this
-// computer, reached as the caller's proxy, answering with the address the request came from.
+// Stand-in for the sohu cityjson service: an HTTP server, reached as the proxy, answering with the caller's address.
 namespace Kingdee.DeskTool.Detector.Stubs;
 
 using System;

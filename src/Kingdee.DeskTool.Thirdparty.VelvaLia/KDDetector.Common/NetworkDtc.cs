@@ -1,7 +1,7 @@
 namespace Kingdee.DeskTool.Detector.Common
 {
     /// <summary>
-    /// The switches under HKLM\SOFTWARE\Microsoft\MSDTC\Security (see GetDtcKeyName)
+    /// MSDTC\Security switches (see GetDtcKeyName)
     /// </summary>
     public enum NetworkDtc
     {
