@@ -83,6 +83,7 @@ public class DetectorTests
     {
         WmiRepository.Add("Win32_Service", "Name", "A", "State", "Stopped", "StartMode", "Disabled");
         WmiRepository.Add("Win32_Service", "Name", "B", "State", "Paused", "StartMode", "Auto");
+        ConfigInfo.MachineName = "KD";
         Assert.True(ServiceHelper.StartService("A"));
         Assert.True(ServiceHelper.StartService("B"));
         Assert.False(ServiceHelper.StartService("B"));
