@@ -336,30 +336,30 @@ namespace Kingdee.DeskTool.Detector.Common
         {
             List<Hashtable> result = new List<Hashtable>();
 
-            string m_sScopePath = "\\\\{0}\\root\\cimv2";
-            ManagementScope m_Scope = null;
+            string scopePath = "\\\\{0}\\root\\cimv2";
+            ManagementScope scope = null;
 
             if (ConfigInfo.IsLocalHost)
             {
-                m_sScopePath = string.Format(m_sScopePath, "localhost");
-                m_Scope = new ManagementScope(m_sScopePath);
+                scopePath = string.Format(scopePath, "localhost");
+                scope = new ManagementScope(scopePath);
             }
             else
             {
-                m_sScopePath = string.Format(m_sScopePath, ConfigInfo.MachineName);
+                scopePath = string.Format(scopePath, ConfigInfo.MachineName);
                 ConnectionOptions options = new ConnectionOptions();
                 options.Username = ConfigInfo.UserName;
                 options.Password = ConfigInfo.Password;
-                m_Scope = new ManagementScope(m_sScopePath, options);
+                scope = new ManagementScope(scopePath, options);
             }
 
             string query = "select * from Win32_QuickFixEngineering";
 
             SelectQuery sq = new System.Management.SelectQuery(query);
 
-            ManagementObjectSearcher query1 = new ManagementObjectSearcher(m_Scope, sq);
+            ManagementObjectSearcher searcher = new ManagementObjectSearcher(scope, sq);
 
-            foreach (ManagementObject mo in query1.Get())
+            foreach (ManagementObject mo in searcher.Get())
             {
                 Hashtable table = new Hashtable();
 
@@ -382,30 +382,30 @@ namespace Kingdee.DeskTool.Detector.Common
         {
             bool result = false;
 
-            string m_sScopePath = "\\\\{0}\\root\\cimv2";
-            ManagementScope m_Scope = null;
+            string scopePath = "\\\\{0}\\root\\cimv2";
+            ManagementScope scope = null;
 
             if (ConfigInfo.IsLocalHost)
             {
-                m_sScopePath = string.Format(m_sScopePath, "localhost");
-                m_Scope = new ManagementScope(m_sScopePath);
+                scopePath = string.Format(scopePath, "localhost");
+                scope = new ManagementScope(scopePath);
             }
             else
             {
-                m_sScopePath = string.Format(m_sScopePath, ConfigInfo.MachineName);
+                scopePath = string.Format(scopePath, ConfigInfo.MachineName);
                 ConnectionOptions options = new ConnectionOptions();
                 options.Username = ConfigInfo.UserName;
                 options.Password = ConfigInfo.Password;
-                m_Scope = new ManagementScope(m_sScopePath, options);
+                scope = new ManagementScope(scopePath, options);
             }
 
             string query = "select * from Win32_Share";
 
             SelectQuery sq = new System.Management.SelectQuery(query);
 
-            ManagementObjectSearcher query1 = new ManagementObjectSearcher(m_Scope, sq);
+            ManagementObjectSearcher searcher = new ManagementObjectSearcher(scope, sq);
 
-            foreach (ManagementObject mo in query1.Get())
+            foreach (ManagementObject mo in searcher.Get())
             {
                 string name = mo["Name"] as string;
 
@@ -438,11 +438,11 @@ namespace Kingdee.DeskTool.Detector.Common
             }
             else
             {
-                string m_sScopePath = "\\\\{0}\\root\\cimv2";
+                string scopePath = "\\\\{0}\\root\\cimv2";
 
-                m_sScopePath = string.Format(m_sScopePath, ConfigInfo.MachineName);
+                scopePath = string.Format(scopePath, ConfigInfo.MachineName);
 
-                ManagementScope m_Scope = null;
+                ManagementScope scope = null;
 
                 ConnectionOptions options = new ConnectionOptions();
 
@@ -450,15 +450,15 @@ namespace Kingdee.DeskTool.Detector.Common
 
                 options.Password = ConfigInfo.Password;
 
-                m_Scope = new ManagementScope(m_sScopePath, options);
+                scope = new ManagementScope(scopePath, options);
 
                 string query = "Win32_OperatingSystem";
 
                 SelectQuery sq = new System.Management.SelectQuery(query);
 
-                ManagementObjectSearcher query1 = new ManagementObjectSearcher(m_Scope, sq);
+                ManagementObjectSearcher searcher = new ManagementObjectSearcher(scope, sq);
 
-                foreach (ManagementObject mo in query1.Get())
+                foreach (ManagementObject mo in searcher.Get())
                 {
                     version = mo["Version"] as string;
                     sp = mo["CSDVersion"] as string;

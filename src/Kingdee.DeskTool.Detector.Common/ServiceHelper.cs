@@ -26,26 +26,26 @@ namespace Kingdee.DeskTool.Detector.Common
 
             try
             {
-                string m_sScopePath = "\\\\{0}\\root\\cimv2";
-                ManagementScope m_Scope = null;
+                string scopePath = "\\\\{0}\\root\\cimv2";
+                ManagementScope scope = null;
 
                 if (ConfigInfo.IsLocalHost)
                 {
-                    m_sScopePath = string.Format(m_sScopePath, "localhost");
-                    m_Scope = new ManagementScope(m_sScopePath);
+                    scopePath = string.Format(scopePath, "localhost");
+                    scope = new ManagementScope(scopePath);
                 }
                 else
                 {
-                    m_sScopePath = string.Format(m_sScopePath, ConfigInfo.MachineName);
+                    scopePath = string.Format(scopePath, ConfigInfo.MachineName);
                     ConnectionOptions options = new ConnectionOptions();
                     options.Username = ConfigInfo.UserName;
                     options.Password = ConfigInfo.Password;
-                    m_Scope = new ManagementScope(m_sScopePath, options);
+                    scope = new ManagementScope(scopePath, options);
                 }
 
                 ObjectQuery query = new ObjectQuery("select name,State,StartMode from Win32_Service where name = '" + EscapeWql(serviceName) + "'");
 
-                using (ManagementObjectSearcher searcher = new ManagementObjectSearcher(m_Scope, query))
+                using (ManagementObjectSearcher searcher = new ManagementObjectSearcher(scope, query))
                 {
                     ManagementObjectCollection collection = searcher.Get();
 
@@ -87,11 +87,11 @@ namespace Kingdee.DeskTool.Detector.Common
                         if (startMode == "manual" || startMode == "disabled")
                         {
                             // 修改启动模式为自动启动
-                            ManagementBaseObject cmp = moService.GetMethodParameters("ChangeStartMode");
+                            ManagementBaseObject inPar = moService.GetMethodParameters("ChangeStartMode");
 
-                            cmp["StartMode"] = "Automatic";
+                            inPar["StartMode"] = "Automatic";
 
-                            ManagementBaseObject data = moService.InvokeMethod("ChangeStartMode", cmp, null);
+                            ManagementBaseObject data = moService.InvokeMethod("ChangeStartMode", inPar, null);
 
                             if (data["ReturnValue"].ToString() != "0")
                             {
@@ -158,26 +158,26 @@ namespace Kingdee.DeskTool.Detector.Common
 
             try
             {
-                string m_sScopePath = "\\\\{0}\\root\\cimv2";
-                ManagementScope m_Scope = null;
+                string scopePath = "\\\\{0}\\root\\cimv2";
+                ManagementScope scope = null;
 
                 if (ConfigInfo.IsLocalHost)
                 {
-                    m_sScopePath = string.Format(m_sScopePath, "localhost");
-                    m_Scope = new ManagementScope(m_sScopePath);
+                    scopePath = string.Format(scopePath, "localhost");
+                    scope = new ManagementScope(scopePath);
                 }
                 else
                 {
-                    m_sScopePath = string.Format(m_sScopePath, ConfigInfo.MachineName);
+                    scopePath = string.Format(scopePath, ConfigInfo.MachineName);
                     ConnectionOptions options = new ConnectionOptions();
                     options.Username = ConfigInfo.UserName;
                     options.Password = ConfigInfo.Password;
-                    m_Scope = new ManagementScope(m_sScopePath, options);
+                    scope = new ManagementScope(scopePath, options);
                 }
 
                 ObjectQuery query = new ObjectQuery("select name from Win32_Service where name = '" + EscapeWql(serviceName) + "'");
 
-                using (ManagementObjectSearcher searcher = new ManagementObjectSearcher(m_Scope, query))
+                using (ManagementObjectSearcher searcher = new ManagementObjectSearcher(scope, query))
                 {
                     ManagementObjectCollection collection = searcher.Get();
 
