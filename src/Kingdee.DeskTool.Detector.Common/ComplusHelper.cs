@@ -355,7 +355,7 @@ namespace Kingdee.DeskTool.Detector.Common
 
             string query = "select * from Win32_QuickFixEngineering";
 
-            SelectQuery sq = new System.Management.SelectQuery(query);
+            SelectQuery sq = new SelectQuery(query);
 
             ManagementObjectSearcher searcher = new ManagementObjectSearcher(scope, sq);
 
@@ -401,7 +401,7 @@ namespace Kingdee.DeskTool.Detector.Common
 
             string query = "select * from Win32_Share";
 
-            SelectQuery sq = new System.Management.SelectQuery(query);
+            SelectQuery sq = new SelectQuery(query);
 
             ManagementObjectSearcher searcher = new ManagementObjectSearcher(scope, sq);
 
@@ -454,7 +454,7 @@ namespace Kingdee.DeskTool.Detector.Common
 
                 string query = "Win32_OperatingSystem";
 
-                SelectQuery sq = new System.Management.SelectQuery(query);
+                SelectQuery sq = new SelectQuery(query);
 
                 ManagementObjectSearcher searcher = new ManagementObjectSearcher(scope, sq);
 
@@ -714,14 +714,10 @@ namespace Kingdee.DeskTool.Detector.Common
 
             if (!ConfigInfo.IsLocalHost)
             {
-                string machineName = ConfigInfo.MachineName;
-
-                catalog.Connect(machineName);
+                catalog.Connect(ConfigInfo.MachineName);
             }
 
-            COMAdminCatalogCollection apps = (COMAdminCatalogCollection)catalog.GetCollection("Applications");
-
-            return apps;
+            return (COMAdminCatalogCollection)catalog.GetCollection("Applications");
         }
 
         /// <summary>

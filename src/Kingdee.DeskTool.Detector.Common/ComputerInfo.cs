@@ -16,7 +16,7 @@ namespace Kingdee.DeskTool.Detector.Common
         /// <returns></returns>
         public static string GetHostName()
         {
-            return System.Net.Dns.GetHostName();
+            return Dns.GetHostName();
         }
         /// <summary>
         /// 获取主机Mac地址
@@ -48,8 +48,7 @@ namespace Kingdee.DeskTool.Detector.Common
             string ipInforResult = GetMsgByHttp(API_URL);
             if (!string.IsNullOrEmpty(ipInforResult))
             {
-                IpInfor ipInfor = ConvertJsonToObject(ipInforResult);
-                return ipInfor;
+                return ConvertJsonToObject(ipInforResult);
             }
             return null;
         }
@@ -104,8 +103,7 @@ namespace Kingdee.DeskTool.Detector.Common
             {
                 try
                 {
-                    IpInfor ipInfor = JsonConvert.DeserializeObject<IpInfor>(js.Substring(index + 1).Replace(';', ' '));
-                    return ipInfor;
+                    return JsonConvert.DeserializeObject<IpInfor>(js.Substring(index + 1).Replace(';', ' '));
                 }
                 catch (System.Exception)
                 {

@@ -15,9 +15,7 @@ namespace Kingdee.DeskTool.Detector.Common
         /// <returns></returns>
         public static string StartUpPath()
         {
-            string startUpPath = AppDomain.CurrentDomain.BaseDirectory;
-
-            return startUpPath;
+            return AppDomain.CurrentDomain.BaseDirectory;
         }
 
         /// <summary>
@@ -26,9 +24,7 @@ namespace Kingdee.DeskTool.Detector.Common
         /// <returns></returns>
         public static string BaseDirectory()
         {
-            string strAssemblies = AppDomain.CurrentDomain.BaseDirectory;
-
-            return strAssemblies;
+            return AppDomain.CurrentDomain.BaseDirectory;
         }
     }
 }

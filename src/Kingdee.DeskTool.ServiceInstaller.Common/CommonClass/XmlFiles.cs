@@ -23,23 +23,17 @@ namespace Kingdee.DeskTool.Detector.Common
 
         public XmlNode FindNode(string xPath)
         {
-            XmlNode node = SelectSingleNode(xPath);
-
-            return node;
+            return SelectSingleNode(xPath);
         }
 
         public string GetNodeValue(string xPath)
         {
-            XmlNode node = SelectSingleNode(xPath);
-
-            return node.InnerText;
+            return SelectSingleNode(xPath).InnerText;
         }
 
         public XmlNodeList GetNodeList(string xPath)
         {
-            XmlNodeList nodelist = SelectSingleNode(xPath).ChildNodes;
-
-            return nodelist;
+            return SelectSingleNode(xPath).ChildNodes;
         }
     } 
 }
