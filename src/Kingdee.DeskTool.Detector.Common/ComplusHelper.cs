@@ -498,7 +498,7 @@ namespace Kingdee.DeskTool.Detector.Common
 
                     int impLevel = GetInt(app.get_Value("ImpersonationLevel"));
 
-                    if (authLevel == 2 && impLevel == 2)
+                    if (authLevel == (int)COMAdminAuthenticationLevelOptions.COMAdminAuthenticationConnect && impLevel == (int)COMAdminImpersonationLevelOptions.COMAdminImpersonationIdentify)
                     {
                         result.Add(app.Name as string, true);
                     }
@@ -538,7 +538,7 @@ namespace Kingdee.DeskTool.Detector.Common
 
                         int impLevel = GetInt(app.get_Value("ImpersonationLevel"));
 
-                        if (authLevel != 2 || impLevel != 2)
+                        if (authLevel != (int)COMAdminAuthenticationLevelOptions.COMAdminAuthenticationConnect || impLevel != (int)COMAdminImpersonationLevelOptions.COMAdminImpersonationIdentify)
                         {
                             app.set_Value("Authentication", COMAdminAuthenticationLevelOptions.COMAdminAuthenticationConnect);
                             app.set_Value("ImpersonationLevel", COMAdminImpersonationLevelOptions.COMAdminImpersonationIdentify);
